@@ -45,6 +45,15 @@ namespace GridBase
 		static int intCurScrollOffsetX=0;
 		private SizeF myFontSize;
 
+		public GridControl()
+		{
+			//
+			// Required for Windows Form Designer support
+			//
+			InitializeComponent();
+			myFont = new Font("Arial", 8);
+		}
+
 		private void InitializeComponent()
 		{
 			this.hScrollBar = new System.Windows.Forms.HScrollBar();
@@ -157,6 +166,13 @@ namespace GridBase
 			this.vScrollBar.Location = new Point(this.ClientSize.Width-this.vScrollBar.Width,0);
 			this.vScrollBar.Height = this.ClientSize.Height - this.hScrollBar.Height;
 			Invalidate();
+		}
+
+		//the form's scaling moves and widens the scroll bars after OnResize placed them,
+		// so place them again once the grid and its children are scaled
+		protected override void ScaleCore(float dx, float dy) {
+			base.ScaleCore(dx, dy);
+			OnResize(EventArgs.Empty);
 		}
 		
 		/// <summary>
@@ -286,7 +302,7 @@ namespace GridBase
 			// its null neighbour labels make every lookup return null.
 			myDict = myDict.fetchTextCell(strActiveCell);
 			if (myDict == null) myDict = new TextCellDict();
-			TextCellDict targetDict = new TextCellDict();  // ensure we instantiate this
+			TextCellDict targetDict = null;  // only the movement keys below set a target
 			
 			// In move state every listed key is consumed; keys outside the list return false here
 			// and go on to default handling.
@@ -387,7 +403,8 @@ namespace GridBase
 			}
 			if ((strKeyFoundFlag.Equals("FOUND")) && (targetDict != null)) {
 				//moved here because the ProcessDialogKey uses arrow key movement for state=GRIDMOVE
-				//blow away the textBox editor...
+				//hand the focus on, then blow away the textBox editor...
+				this.SelectNextControl(txtEditBox, true, false, false, true);
 				txtEditBox.Visible = false;
 				txtEditBox.Enabled = false;
 				//...and put a textLabel over it, to give the illusion that a cell in summoned
