@@ -54,6 +54,11 @@ namespace GridTests
 			call("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 		}
 
+		void wheel(int intDelta)
+		{
+			call("OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 60, 30, intDelta));
+		}
+
 		bool key(Keys keyData)
 		{
 			return (bool)call("ProcessDialogKey", keyData);
@@ -161,16 +166,16 @@ namespace GridTests
 		[Fact]
 		public void WheelAndScrollBarsShiftTheGridByWholeCells()
 		{
-			call("OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 60, 30, -120));
+			wheel(-120);
 			Assert.Equal(2, vScrollBar.Value);
 			hScrollBar.Value = 1;
 			paint();
 			Assert.Equal("C1/2", new TextCellDict().fetchTextCell(60, 30).getTextCellText());
-			call("OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 60, 30, 120));
-			call("OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 60, 30, 120));
+			wheel(120);
+			wheel(120);
 			Assert.Equal(0, vScrollBar.Value);
 			vScrollBar.Value = vScrollBar.Maximum - 1;
-			call("OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 60, 30, -120));
+			wheel(-120);
 			Assert.Equal(vScrollBar.Maximum - 1, vScrollBar.Value);
 		}
 
