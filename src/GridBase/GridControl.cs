@@ -12,18 +12,18 @@ namespace GridBase
 	public class GridControl : System.Windows.Forms.UserControl
 	{
 		/// <summary>
-		/// Static fields are shared by every GridControl instance, so two grids on one form share
-		/// the active cell, the scroll offsets and the edit state.
+		/// Each GridControl keeps its own active cell, scroll offsets and edit state, so two grids
+		/// on one form do not disturb each other's selection.
 		/// </summary>
-		static int intActiveCellRow=0;
-		static int intActiveCellCol=0;
-		static int intFirstCellRow=0;
-		static int intFirstCellCol=0;
-		static int intLastCellRow=0;
-		static int intLastCellCol=0;
+		int intActiveCellRow=0;
+		int intActiveCellCol=0;
+		int intFirstCellRow=0;
+		int intFirstCellCol=0;
+		int intLastCellRow=0;
+		int intLastCellCol=0;
 		//this value allows us to define which state we are in during script
 		//execution so that we can enable/disable expected behaviors/events
-		static string strGridState = "move";
+		string strGridState = "move";
 		/// <summary>
 		/// The edit box and the label are laid over cells rather than painted, so they must be
 		/// repositioned whenever the active cell moves.
@@ -36,13 +36,13 @@ namespace GridBase
 		private Font myFont = null;
 		private string strCellLabel;
 		//we need these to maintain scroll values between screen re-paints
-		static int intLastScrollY=0;
-		static int intLastScrollX=0;
+		int intLastScrollY=0;
+		int intLastScrollX=0;
 		//we need these to recalculate starting position when scrolling up/left
 		//and exposing cells we have already painted
-		static string strActiveCell="";
-		static int intCurScrollOffsetY=0;
-		static int intCurScrollOffsetX=0;
+		string strActiveCell="";
+		int intCurScrollOffsetY=0;
+		int intCurScrollOffsetX=0;
 		private SizeF myFontSize;
 
 		public GridControl()
@@ -193,7 +193,7 @@ namespace GridBase
 			// value of 3 shifts everything up by 60 pixels.
 			Size mySize = new Size((-this.hScrollBar.Value * 50), (-this.vScrollBar.Value * 20));
 			
-			//trigger recompute of scrollOffset values since they are stored in static mode
+			//trigger recompute of scrollOffset values since they are kept between paints
 			if(this.vScrollBar.Value < 1) intCurScrollOffsetY=this.vScrollBar.Value;
 
 			// This is one less than the scroll value, and the arrow-key code compares it to the
@@ -271,6 +271,8 @@ namespace GridBase
 				g.FillRectangle(gridBrush, z+mySize.Width+2, mySize.Height, 49, 20);
 				z = z+50;
 			}
+			gridPen.Dispose();
+			gridBrush.Dispose();
 		}
 
 		private void Form1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -380,9 +382,9 @@ namespace GridBase
 					Invalidate();
 				}
 
-				// Once the label has moved, control passes to the base class, which decides
-				// whether the key is also used for focus navigation.
-				return base.ProcessDialogKey(keyData);
+				// The key is consumed here, so the base class does not also use it to move the
+				// focus away from the grid.
+				return true;
 			}
 			
 			// In edit state only Tab and Shift+Tab leave the edit box; all other keys return false

@@ -91,6 +91,7 @@ namespace GridTests
 		{
 			click(170, 90);
 			Assert.Equal("edit", strGridState);
+			Assert.Equal("move", (string)get(new GridControl(), "strGridState"));
 			Assert.True(txtEditBox.Visible && txtEditBox.Enabled);
 			Assert.Equal("C2/3", txtEditBox.Text);
 			Assert.Equal(new Point(151, 81), txtEditBox.Location);
@@ -115,9 +116,11 @@ namespace GridTests
 			key(Keys.Tab);
 			Keys[] aryKeys = { Keys.Down, Keys.Left, Keys.Right, Keys.Up, Keys.Tab | Keys.Shift, Keys.Tab, Keys.Escape };
 			string[] aryLabels = { "C3/4", "C2/4", "C3/4", "C3/3", "C2/3", "C3/3", "C3/3" };
+			Control focused = myGrid.ActiveControl;
 			for (int i = 0; i < aryKeys.Length; i++) {
 				key(aryKeys[i]);
 				Assert.Equal(aryLabels[i], lblEditBox.Text);
+				Assert.Same(focused, myGrid.ActiveControl);
 			}
 			Assert.Equal(new Point(195, 81), lblEditBox.Location);
 			Assert.False(key(Keys.A));
