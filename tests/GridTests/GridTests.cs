@@ -6,7 +6,7 @@ using GridBase;
 using MyForm;
 using Xunit;
 
-// The cell lists and the grid state are static and shared, so no test runs beside another.
+// The cell lists are static and shared, so no test runs beside another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace GridTests
