@@ -143,6 +143,10 @@ namespace GridTests
 			Assert.Equal("C4/0", lblEditBox.Text);
 			Assert.Equal(0, lblEditBox.Top);
 			Assert.Equal(1, vScrollBar.Value);
+			vScrollBar.Value = 2;
+			paint();
+			key(Keys.Right);
+			Assert.Equal("C5/0", lblEditBox.Text);
 		}
 
 		[Fact]
