@@ -123,9 +123,7 @@ namespace GridBase
 		private void Form1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			RowHeaderDict myRHDict = new RowHeaderDict();
-			// The cast is always valid because RowHeaderDict.fetchTextCell returns only
-			// RowHeaderDict entries or null.
-			RowHeaderDict foundRHDictCell = (RowHeaderDict)myRHDict.fetchTextCell(e.X,e.Y);
+			TextCellDict foundRHDictCell = myRHDict.fetchTextCell(e.X,e.Y);
 			if (foundRHDictCell != null)
 			{
 				//later we should support label editing, but not right now
