@@ -209,8 +209,8 @@ namespace GridBase
 			RowHeaderDict myRHDict = new RowHeaderDict();
 			myRHDict.eraseTextCellDict();
 			
-			myFontSize.Width = Convert.ToSingle("78");
-			myFontSize.Height = Convert.ToSingle("13");
+			myFontSize.Width = 78;
+			myFontSize.Height = 13;
 			
 			//store the current size value
 			intLastScrollY = mySize.Height;
