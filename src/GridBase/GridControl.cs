@@ -108,8 +108,8 @@ namespace GridBase
 			this.Controls.Add(this.txtEditBox);
 			this.Name = "Form1";
 			this.Text = "Form1";
-			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
-			this.Paint += new System.Windows.Forms.PaintEventHandler(this.Form1_Paint);
+			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.GridControl_MouseDown);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.GridControl_Paint);
 			this.AutoScroll = false; 
 			this.ResumeLayout(false);
 
@@ -120,7 +120,7 @@ namespace GridBase
 		/// The row header lookup runs before the cell lookup, so a click in a header shows its
 		/// label and then still goes on to the cell search.
 		/// </summary>
-		private void Form1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void GridControl_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			RowHeaderDict myRHDict = new RowHeaderDict();
 			TextCellDict foundRHDictCell = myRHDict.fetchTextCell(e.X,e.Y);
@@ -273,7 +273,7 @@ namespace GridBase
 			gridBrush.Dispose();
 		}
 
-		private void Form1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void GridControl_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 		}
 
