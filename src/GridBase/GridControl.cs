@@ -352,16 +352,13 @@ namespace GridBase
 					int viewportNewValueX = ((int)targetDict.getTextCellLeft())-6;
 					int viewportNewValueY = ((int)targetDict.getTextCellTop());
 					// Stepping above the first visible row scrolls up one row and pins the label
-					// to the top edge, since the old coordinates are off screen until the repaint;
-					// the label still names the new active cell, whichever key moved it there.
+					// to the top edge, since the old coordinates are off screen until the repaint.
 					if (intFirstCellRow == (intActiveCellRow+1)) {
 						this.vScrollBar.Value = this.vScrollBar.Value - 1; 
-						targetDict = myDict.fetchTextCell(strActiveCell);
 						viewportNewValueY = 0;
 					}
 					if (intFirstCellCol == (intActiveCellCol+1)) {
 						this.hScrollBar.Value = this.hScrollBar.Value - 1;
-						targetDict = myDict.fetchTextCell(strActiveCell);
 						viewportNewValueX = 0;
 					}
 					//blow away the textBox editor...
